@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BasicPopUp : MonoBehaviour
+{
+
+    public Image iconRenderer;
+
+    public Button closeButton;
+
+    /// <summary>
+    /// Each call adds one more close listener, and listeners added by earlier calls remain.
+    /// </summary>
+    public void Set(SkinParameter.Skin skin, bool unlock)
+    {
+        iconRenderer.sprite = skin.icon;
+
+        // The unlock flag decides which InventoryManager hide method the close button calls.
+        if (unlock)
+        {
+            closeButton.onClick.AddListener(InventoryManager.instance.HideUnlockPopUp);
+        }
+        else
+        {
+            closeButton.onClick.AddListener(InventoryManager.instance.HideHelpPopUp);
+        }
+    }
+
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BasicUnlockNotification : MonoBehaviour
+{
+    public SpriteRenderer IconRenderer;
+
+    /// <summary>
+    /// Shows the unlocked icon, not lockedIcon.
+    /// </summary>
+    public void Set(SkinParameter.Skin skin)
+    {
+        IconRenderer.sprite = skin.icon;
+    }
+ 
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DestroyParticlesOnComplete : MonoBehaviour
+{
+	void Start(){
+		Destroy(gameObject, GetComponent<ParticleSystem>().main.duration);
+	}
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System;
+using UnityEngine;
+ 
+  public static class FisherYatesRandom
+  {
+      public static List<T> Fisher_Yates_CardDeck_Shuffle<T>(this List<T> aList)
+      {
+          T temp;
+          int maxValue = aList.Count;           
+          for (int i = 0; i < maxValue ; i++)  {
+              int j = i + (int)(UnityEngine.Random.Range(0f,1f) * (maxValue - i)); 
+              temp = aList[j];
+              aList[j] = aList[i];
+              aList[i] = temp;
+          }
+            return aList;
+      }
+  }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Skin : MonoBehaviour
+{
+    public bool blockSpin = false;
+    public Transform stingAttach;
+}
