@@ -21,7 +21,8 @@ public enum AchievementKeys
     compasCollected,
     altPathOpened,
     lastChanceUsed,
-    monsterKilled
+    monsterKilled,
+    Example
 }
 
 public class AchievementManager : MonoBehaviour

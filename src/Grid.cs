@@ -365,7 +365,7 @@ public abstract class Grid : MonoBehaviour {
         y = 0;
         step = sizeY;
         dir.y = 1;
-        if(toLeft){
+        if(!toLeft){
             x = sizeX-1;
             end = -1;
             dir.x = -1;

@@ -48,7 +48,7 @@ public class IAPManager : MonoBehaviour, IPurchaseDelegate
                     UIManager.instance.noAds.SetActive(false);
                 }
 
-                if(item.RewardType == ShopItem.RewardTypeEnum.Diamonds)
+                if(item.RewardType == ShopItem.REWARD.DIAMONDS)
                 {
                     GameManager.instance.AddDiamonds(Mathf.FloorToInt(item.Value));
                 }

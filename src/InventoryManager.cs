@@ -254,6 +254,7 @@ public class InventoryManager : MonoBehaviour
     /// </summary>
     public void SkinHelp(SkinParameter.Skin skin)
     {
+        SkinHelpPopUp.Set(skin, false);
         SkinHelpPopUp.transform.position = SkinHelpStartPosition;
         SkinHelpPopUp.transform.DOLocalMove(Vector3.zero, 0.3f).SetEase(Ease.OutBack);
     }
@@ -304,6 +305,11 @@ public class InventoryManager : MonoBehaviour
 
     void ShowUnlockPopup(SkinParameter.Skin skin)
     {
+        showingUnlockPopUp = true;
+        SkinUnlockPopUp.Set(skin, true);
+        SkinUnlockPopUp.gameObject.SetActive(true);
+        SkinUnlockPopUp.transform.position = SkinUnlockStartPosition;
+        SkinUnlockPopUp.transform.DOLocalMove(Vector3.zero, 0.3f).SetEase(Ease.OutBack);
     }
 
     /// <summary>

@@ -18,6 +18,7 @@ public class SocialPlatformManager : MonoBehaviour
     }
 
     private void Authenticate() {
+        Social.localUser.Authenticate(ProcessAuthentication);
     }
 
     void ProcessAuthentication(bool success) {
@@ -49,6 +50,7 @@ public class SocialPlatformManager : MonoBehaviour
 
     public void OpenLeaderBoard() {
         if (Social.localUser.authenticated) {
+            Social.ShowLeaderboardUI();
 		}
 		else {
 			_authenticationCallback = OpenLeaderBoard;
