@@ -90,7 +90,9 @@ namespace UnityEngine
             }
             foreach (UI.Button b in clicks.ToArray())
             {
-                if (b && b.gameObject.activeInHierarchy && b.enabled && b.interactable) b.onClick.Invoke();
+                if (!b || !b.gameObject.activeInHierarchy || !b.enabled || !b.interactable) continue;
+                try { b.onClick.Invoke(); }
+                catch (Exception e) { Debug.LogException(e); }
             }
             clicks.Clear();
             Engine.RunPhase("Update");
