@@ -297,6 +297,8 @@ public abstract class Grid : MonoBehaviour {
         foreach(List<GridCell> s in matches){
             foreach(GridCell cell in s){
                 GridCell removed = RemoveCell(cell.position);
+                //A cell in two crossing diagonal runs is removed once
+                if(removed == null) continue;
                 if(delete){
                     Destroy(removed.gameObject);
                     continue;

@@ -74,6 +74,8 @@ public class TestGrid : Grid {
         foreach(List<GridCell> s in matches){
             foreach(GridCell cell in s){
                 GridCell removed = RemoveCell(cell.position);
+                //A cell in two crossing diagonal runs is removed once
+                if(removed == null) continue;
                 removed.gameObject.SetActive(false);
             }
         }

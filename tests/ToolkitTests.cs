@@ -76,6 +76,17 @@ public class ToolkitTests : SceneTest, IDisposable
     }
 
     [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void CrossingDiagonalRunsAreBothRemoved(bool byGrid)
+    {
+        TestGrid g = Board("00 11 22 02 20");
+        if (byGrid) Assert.Equal(2, g.RemoveDiagonal(false));
+        else Tap("TestDiagonal");
+        Assert.Equal("00 02 11 20 22", Empty(g));
+    }
+
+    [Theory]
     [InlineData(Grid.MatchType.Cluster, 4, "", 0)]
     [InlineData(Grid.MatchType.Horizontal, 3, "10", 1)]
     [InlineData(Grid.MatchType.Horizontal, 3, "55", 0)]

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's runtime core: the registry of live objects, the script messages (called
 // by name, most derived declaration only), activation order, Instantiate's copy of a hierarchy, Destroy,
-// Invoke and coroutines. EngineHost, at the end, is the host's side: it is not Unity API.
+// Invoke and coroutines. The host drives it through EngineHost (EngineHost.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
