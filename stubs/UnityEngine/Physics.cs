@@ -12,7 +12,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1f;
         public bool useGravity = true;
         public bool isKinematic;
@@ -21,8 +20,6 @@ namespace UnityEngine
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void MovePosition(Vector3 p) => position = p;
-        public void MoveRotation(Quaternion r) => rotation = r;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -79,9 +76,6 @@ namespace UnityEngine
         public ContactPoint[] contacts { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public Vector3 relativeVelocity { get; internal set; }
-        public ContactPoint GetContact(int index) => contacts[index];
     }
 
     public struct RaycastHit

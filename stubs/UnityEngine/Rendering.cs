@@ -15,10 +15,8 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
         public Rect rect = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture;
-        public Color backgroundColor = Color.black;
 
         public static Camera main => Engine.Objects.Where(g => g.activeInHierarchy && g.CompareTag("MainCamera"))
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
@@ -118,16 +116,13 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class LineRenderer : Renderer
     {
         public Vector3[] positions = new Vector3[0];
-        public float startWidth = 1f, endWidth = 1f;
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetPositions(Vector3[] points) => Array.Copy(points, positions, Math.Min(points.Length, positions.Length));
-        public void SetPosition(int index, Vector3 p) => positions[index] = p;
         public Vector3 GetPosition(int index) => positions[index];
     }
 
@@ -166,7 +161,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool mute;
-        public bool playOnAwake;
         public float volume = 1f;
         public float pitch = 1f;
         [NonSerialized] float startedAt = -1f;
@@ -175,7 +169,6 @@ namespace UnityEngine
             (loop || Time.unscaledTime - startedAt < clip.length / Math.Max(Math.Abs(pitch), 0.01f));
         public void Play() => startedAt = Time.unscaledTime;
         public void Stop() => startedAt = -1f;
-        public void PlayOneShot(AudioClip oneShot) { clip = oneShot; Play(); }
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }

@@ -21,7 +21,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float timeSinceLevelLoad => _sinceLevel;
-        public static float realtimeSinceStartup => _unscaledTime;
         public static int frameCount { get; internal set; }
 
         internal static void Reset()
@@ -52,7 +51,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum KeyCode { None, Space, Escape, Return, LeftArrow, RightArrow, UpArrow, DownArrow, A, D, S, W }
@@ -74,13 +72,12 @@ namespace UnityEngine
         {
             if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
             TouchPhase phase = downEdge ? TouchPhase.Began : upEdge ? TouchPhase.Ended : position != lastPosition ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { position = position, deltaPosition = position - lastPosition, phase = phase, tapCount = 1 };
+            return new Touch { position = position, deltaPosition = position - lastPosition, phase = phase };
         }
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && lastKeys.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         internal static void SetPointer(Vector2? screenPosition)
         {
@@ -116,7 +113,6 @@ namespace UnityEngine
         /// <summary>Settable by the host (default 1080 x 1920).</summary>
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi => 326f;
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
@@ -127,9 +123,6 @@ namespace UnityEngine
         /// <summary>Settable by the host.</summary>
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static string persistentDataPath => Directory.GetCurrentDirectory();
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
         public static void Quit() => EngineHost.Quit();
     }
 
@@ -181,10 +174,8 @@ namespace UnityEngine
     {
         public static void Log(object message) => EngineHost.Log?.Invoke(Convert.ToString(message, CultureInfo.InvariantCulture));
         public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log("Error: " + message);
         public static void LogException(Exception e) => Log("Exception: " + e);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     }
 
     public static class Handheld

@@ -46,7 +46,6 @@ namespace UnityEngine
             Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(s.x != 0 ? l.x / s.x : 0, s.y != 0 ? l.y / s.y : 0, s.z != 0 ? l.z / s.z : 0);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -67,7 +66,6 @@ namespace UnityEngine
             Engine.Refresh(gameObject);
         }
 
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
             position += relativeTo == Space.Self ? rotation * translation : translation;
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
@@ -85,8 +83,6 @@ namespace UnityEngine
             foreach (Transform c in _children) if (c.name == n) return c;
             return null;
         }
-        public void SetAsLastSibling() { if (_parent != null) { _parent._children.Remove(this); _parent._children.Add(this); } }
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
     }
 
     public sealed class RectTransform : Transform

@@ -9,7 +9,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase
     {
@@ -27,8 +26,6 @@ namespace UnityEngine.Events
             return copy;
         }
 
-        public void RemoveAllListeners() => calls.Clear();
-        public int GetListenerCount() => calls.Count;
     }
 
     [Serializable]
@@ -37,14 +34,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void Invoke(T0 arg) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg); }
     }
 }
 
@@ -130,7 +119,6 @@ namespace UnityEngine.UI
             foreach (IMeshModifier m in GetComponents<IMeshModifier>()) m.ModifyMesh(vh);
             vertices = vh.vertices.Select(v => v.position).ToArray();
         }
-        public virtual void SetAllDirty() => SetVerticesDirty();
     }
 
     public abstract class MaskableGraphic : Graphic { }
