@@ -12,7 +12,6 @@ namespace UnityEngine
 
         /// <summary>Every Debug.Log line (default: printed to the console).</summary>
         public static Action<string> Log = Console.WriteLine;
-        public static int Vibrations;
         internal static string pendingScene;
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<UI.Button> clicks = new List<UI.Button>();
@@ -41,7 +40,6 @@ namespace UnityEngine
             SceneManagement.SceneManager.Active = string.Empty;
             Screen.width = 1080; Screen.height = 1920;
             Application.platform = RuntimePlatform.Android;
-            Vibrations = 0;
             Random.InitState(seed);
             PlayerPrefs.Load(prefsPath);
         }

@@ -67,7 +67,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && downEdge;
         public static bool GetMouseButtonUp(int button) => button == 0 && upEdge;
         public static int touchCount => down || upEdge ? 1 : 0;
-        public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) };
         public static Touch GetTouch(int index)
         {
             if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
@@ -180,7 +179,7 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static void Vibrate() => EngineHost.Vibrations++;
+        public static void Vibrate() { }
     }
 
     public static class Resources
