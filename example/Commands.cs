@@ -21,7 +21,7 @@ public static class Commands
     /// <summary>Images built or seen partly filled: gauges, printed from then on even when full.</summary>
     static readonly HashSet<Image> seenGauges = new HashSet<Image>();
 
-    /// <summary>Resets the engine, runs setup (the tests set PlayerPrefs there) and loads the scene.</summary>
+    /// <summary>Resets the engine, runs setup (PlayerPrefs or the seed of Random) and loads the scene.</summary>
     public static void Start(string scene, string prefsPath = null, Action setup = null)
     {
         Extra = null;
@@ -262,11 +262,11 @@ public static class Commands
         {
             parts.Add("bonuses " + string.Join(" ", bonuses.Select(b => V(b.transform.position))));
         }
-        List<Vector3> targets = live.Select(g => g.GetComponent<Target>()).Where(t => t != null && t.transform.position.z > z)
-            .Select(t => t.transform.position).OrderBy(p => p.z).Take(3).ToList();
+        List<Target> targets = live.Select(g => g.GetComponent<Target>()).Where(t => t != null && t.transform.position.z > z)
+            .OrderBy(t => t.transform.position.z).Take(3).ToList();
         if (targets.Count > 0)
         {
-            parts.Add("targets ahead " + string.Join(" ", targets.Select(V)));
+            parts.Add("targets ahead " + string.Join(" ", targets.Select(t => V(t.transform.position) + (t.IsGold ? " gold" : ""))));
         }
         List<Pattern> ground = live.Select(g => g.GetComponent<Pattern>()).Where(p => p != null).ToList();
         if (ground.Count > 0)

@@ -159,7 +159,7 @@ public static class DemoScene
         {
             Achievement a = am.GetAchievementForSkin("GOLD");
             string playing = string.Join(" ", sources.Select((s, i) => (i == sources.Length / 2 ? "| forced " : "")
-                + (s.isPlaying ? s.clip.name + "@" + s.volume.ToString("0.00", Inv) : "-")));
+                + (s.isPlaying ? s.clip.name + "@" + s.volume.ToString("0.00", Inv) + (s.mute ? " muted" : "") : "-")));
             string icons = string.Join(" ", Directory.GetFiles(IconFolder, "*.png").Where(f => File.GetLastWriteTime(f) >= built)
                 .Select(Path.GetFileNameWithoutExtension).OrderBy(f => f));
             int bursts = EngineHost.GameObjects.Count(g => g.activeInHierarchy && g.GetComponent<DestroyParticlesOnComplete>() != null);

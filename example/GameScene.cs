@@ -19,12 +19,7 @@ public static class GameScene
         Transform prefabs = Inactive("Prefabs").transform;
 
         Player arrowPrefab = Arrow(prefabs);
-        Target target = Obj("Target", prefabs).AddComponent<Target>();
-        target.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
-        Transform model = Obj("Model", target.transform).transform;
-        Box(Obj("Ring", model, "Target"), Vector3.zero, new Vector3(3f, 3f, 0.2f));
-        Box(Obj("Center", model, "TargetCenter"), new Vector3(0f, 0f, -0.05f), new Vector3(1f, 1f, 0.2f));
-        target.Flag = Obj("Flag", target.transform).AddComponent<SpriteRenderer>();
+        Target target = NewTarget("Target", prefabs);
 
         // No collider on the coin: the stand-in resolves no contacts, so it would only cost sweeps.
         GameObject coin = Obj("Coin", prefabs);
@@ -43,6 +38,13 @@ public static class GameScene
             Pattern p = Obj("World" + i, prefabs).AddComponent<Pattern>();
             p.Size = 300f;
             p.Content = Obj("Content" + i, p.transform);
+            if (i % 2 == 0)
+            {
+                // Every other pattern holds a golden target halfway along it, copied with the pattern.
+                Target gold = NewTarget("GoldenTarget", p.Content.transform);
+                gold.IsGold = true;
+                gold.transform.localPosition = new Vector3(0f, 1f, 150f);
+            }
             Box(p.gameObject, new Vector3(0f, -0.5f, 150f), new Vector3(1000f, 1f, 300f));
             patterns.Add(p);
         }
@@ -62,8 +64,8 @@ public static class GameScene
         shop.name = "ShopSettings";
         shop.Items = new List<ShopItem>
         {
-            Iap("com.pridato.flyingarrow.iap.diamonds10", 10f, false),
-            Iap("com.pridato.flyingarrow.iap.diamonds50", 50f, false),
+            Iap("diamonds10", 10f, false),
+            Iap("diamonds50", 50f, false),
             Iap("com.pridato.flyingarrow.iap.noads", 0f, true),
             ForDiamonds(ShopItem.REWARD.MULTIPLIER, 2f, 10),
             ForDiamonds(ShopItem.REWARD.MULTIPLIER, 3f, 25),
@@ -110,7 +112,7 @@ public static class GameScene
         level.TargetPrefab = target;
         level.BonusPrefab = bonus;
         level.Patterns = patterns;
-        level.WorldDistances = new[] { 100, 300, 600, 1000, 1500 };
+        level.WorldDistances = new[] { 100, 300, 600, 1000, 1500, int.MaxValue };
         for (int i = 0; i < patterns.Count; i++)
         {
             pooling.Pools.Add(Pool("Pool" + i, pooling.transform, patterns[i].gameObject, 3));
@@ -194,8 +196,8 @@ public static class GameScene
         {
             map.Lines[i] = new MapLine
             {
-                Point = Img("World" + (i + 1) + "Point", map.transform, i * 200f - 400f, 0f),
-                Line = Img("World" + (i + 1) + "Line", map.transform, i * 200f - 300f, 0f, 0f),
+                Point = Img("World" + (i + 1) + "Point", map.transform, i * 160f - 400f, 0f),
+                Line = Img("World" + (i + 1) + "Line", map.transform, i * 160f - 320f, 0f, 0f),
             };
         }
 
@@ -244,6 +246,12 @@ public static class GameScene
 
         ui.DebugPopup = UI("DebugPopup", c, 0f, 0f, 900f, 900f).gameObject;
         Txt("DebugTitle", ui.DebugPopup.transform, 0f, 300f, "Debug");
+        DebugManager debug = ui.DebugPopup.AddComponent<DebugManager>();
+        Btn("ModePlain", ui.DebugPopup.transform, -300f, 150f, () => debug.SetGameMode(0));
+        Btn("ModeGuide", ui.DebugPopup.transform, 0f, 150f, () => debug.SetGameMode(DebugManager.GAME_MODE_GUIDE));
+        Btn("ModeControle", ui.DebugPopup.transform, 300f, 150f, () => debug.SetGameMode(DebugManager.GAME_MODE_CONTROLE));
+        Btn("HideUIOn", ui.DebugPopup.transform, -150f, 0f, () => debug.SetHideUI(true));
+        Btn("HideUIOff", ui.DebugPopup.transform, 150f, 0f, () => debug.SetHideUI(false));
         Btn("DebugClose", ui.DebugPopup.transform, 0f, -300f, ui.HideDebug);
         ui.DebugPopup.SetActive(false);
 
@@ -330,6 +338,18 @@ public static class GameScene
             go.tag = tag;
         }
         return go;
+    }
+
+    /// <summary>A target: its ring and centre colliders two levels down, as Player looks them up.</summary>
+    static Target NewTarget(string name, Transform parent)
+    {
+        Target target = Obj(name, parent).AddComponent<Target>();
+        target.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+        Transform model = Obj("Model", target.transform).transform;
+        Box(Obj("Ring", model, "Target"), Vector3.zero, new Vector3(3f, 3f, 0.2f));
+        Box(Obj("Center", model, "TargetCenter"), new Vector3(0f, 0f, -0.05f), new Vector3(1f, 1f, 0.2f));
+        target.Flag = Obj("Flag", target.transform).AddComponent<SpriteRenderer>();
+        return target;
     }
 
     static BoxCollider Box(GameObject go, Vector3 center, Vector3 size)

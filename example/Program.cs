@@ -16,7 +16,8 @@ public static class Program
             Environment.Exit(1);
         }
         string prefsPath = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH");
-        Commands.Start(scene, string.IsNullOrEmpty(prefsPath) ? "playerprefs.txt" : prefsPath);
+        // As the engine does, each start seeds Random afresh (the tests keep the host's fixed seed).
+        Commands.Start(scene, string.IsNullOrEmpty(prefsPath) ? "playerprefs.txt" : prefsPath, () => UnityEngine.Random.InitState(Environment.TickCount));
         Console.WriteLine(Commands.Print());
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")

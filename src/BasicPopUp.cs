@@ -9,11 +9,12 @@ public class BasicPopUp : MonoBehaviour
     public Button closeButton;
 
     /// <summary>
-    /// Each call adds one more close listener, and listeners added by earlier calls remain.
+    /// Each call replaces the close listener, so that one close runs one hide.
     /// </summary>
     public void Set(SkinParameter.Skin skin, bool unlock)
     {
         iconRenderer.sprite = skin.icon;
+        closeButton.onClick.RemoveAllListeners();
 
         // The unlock flag decides which InventoryManager hide method the close button calls.
         if (unlock)

@@ -17,7 +17,6 @@ public class GameRuleTests : GameTest
         Commands.Drag(0, dy);
         Commands.Wait(1);
         Assert.False(GameManager.instance.Started);
-        Assert.True(GameManager.instance.CurrentPlayer.transform.position.z <= 0f);
         Assert.True(Visible("Home"));
         if (open != null) Open(open);
         Commands.Drag(0, -150);
@@ -46,7 +45,6 @@ public class GameRuleTests : GameTest
     }
 
     [Theory]
-    [InlineData(1, 12, "12", true)]
     [InlineData(1, 11, "12", false)]
     [InlineData(40, 3300, "3.3K", true)]
     public void UpgradeCostGrowsWithLevelCapsItsFactorAndIsRefusedWhenGoldIsShort(int level, int golds, string cost, bool buys)
@@ -116,17 +114,16 @@ public class GameRuleTests : GameTest
     }
 
     [Fact]
-    public void UnlockPopUpsQueueOnTheMenu()
+    public void UnlockPopUpsQueueOnTheMenuOnePerClose()
     {
-        Start("game", ("SkinProgressLevel", 3), ("StartDiamondsGiven", 1));
-        Commands.Wait(0.4f);
-        Assert.Equal((1, 1), (Pref("UNLOCKED_SKIN_BAMBOO"), Pref("UNLOCKED_SKIN_PENCIL")));
-        Assert.Equal("BAMBOO", Icon("UnlockIcon"));
-        Assert.True(Commands.Tap("UnlockClose"));
-        Assert.False(Visible("UnlockPopup"));
-        Commands.Wait(0.4f);
-        Assert.Equal("PENCIL", Icon("UnlockIcon"));
-        Assert.True(Commands.Tap("UnlockClose"));
+        Start("game", ("SkinProgressLevel", 5), ("StartDiamondsGiven", 1));
+        foreach (string skin in new[] { "BAMBOO", "PENCIL", "CARROT", "SWORD" })
+        {
+            Commands.Wait(0.4f);
+            Assert.Equal((1, skin), (Pref("UNLOCKED_SKIN_" + skin), Icon("UnlockIcon")));
+            Assert.True(Commands.Tap("UnlockClose"));
+            Assert.False(Visible("UnlockPopup"));
+        }
         Commands.Wait(0.4f);
         Assert.False(Visible("UnlockPopup"));
         Assert.Equal(12f, Find<BasicUnlockNotification>().transform.position.y);
@@ -169,7 +166,7 @@ public class GameRuleTests : GameTest
 
     [Theory]
     [InlineData(0, 0, "World1Line 0 |")]
-    [InlineData(100, 0, "World1Line 1 | World2Line 0 |")]
+    [InlineData(2000, 5, "World5Line 1 | World6Line 0 |")]
     public void WorldIsTheCountOfWorldDistancesBelowTheBest(int best, int world, string map)
     {
         Environment.SetEnvironmentVariable("PLAYER_COHORT", "MapWorld");

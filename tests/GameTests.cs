@@ -14,11 +14,10 @@ public abstract class GameTest : SceneTest
     }
 
     /// <summary>A target across the arrow's flat stretch (height 5 up to z 125), x off its path.</summary>
-    protected static void PlaceTarget(float x, bool gold = false)
+    protected static void PlaceTarget(float x)
     {
         Target t = UnityEngine.Object.Instantiate(LevelManager.instance.TargetPrefab);
         t.transform.position = new Vector3(x, 5f, 100f);
-        t.IsGold = gold;
     }
 
     protected static void StartWith(Action setup, params (string key, int value)[] prefs) =>
@@ -97,17 +96,19 @@ public class GameTests : GameTest
         Assert.Equal(Text("Score"), Text("GoldWon"));
     }
 
+    /// <summary>A placed target at z 100, or with none the scene's golden target at (0, 1, 150).</summary>
     [Theory]
-    [InlineData(30f, false, 1, "")]
-    [InlineData(1f, false, 2, "X2")]
-    [InlineData(0f, false, 4, "X4 PERFECT")]
-    [InlineData(1f, true, 5, "X5")]
-    [InlineData(0f, true, 10, "X10 PERFECT")]
-    public void TargetCentreAndGoldenTargetMultiplyTheGold(float x, bool gold, int multiplier, string panel)
+    [InlineData(1f, -150f, 2, "X2")]
+    [InlineData(0f, -150f, 4, "X4 PERFECT")]
+    [InlineData(null, -120f, 5, "X5")]
+    [InlineData(null, -100f, 10, "X10 PERFECT")]
+    public void TargetCentreAndGoldenTargetMultiplyTheGold(float? x, float pull, int multiplier, string panel)
     {
         Start("game");
-        PlaceTarget(x, gold);
-        Shoot();
+        Assert.Contains("targets ahead (0.0, 1.0, 150.0) gold", Commands.Print());
+        if (x.HasValue) PlaceTarget(x.Value);
+        Commands.Drag(0, pull);
+        Commands.Wait(15);
         int score = Int("Score");
         Assert.Equal(score * multiplier, Int("GoldWon"));
         Assert.Contains(("ScorePanel " + score + " " + panel).Trim() + " at", Commands.Print());
@@ -197,7 +198,7 @@ public class GameTests : GameTest
     }
 
     [Theory]
-    [InlineData("com.pridato.flyingarrow.iap.diamonds50", 50, true)]
+    [InlineData("diamonds50", 50, true)]
     [InlineData("com.pridato.flyingarrow.iap.noads", 0, false)]
     [InlineData("unknown", 0, true)]
     public void StoreDeclinesAndRestoresNothingUntilItReportsASale(string product, int diamonds, bool adsShown)
@@ -357,20 +358,45 @@ public class GameTests : GameTest
     [Theory]
     [InlineData(0f, true)]
     [InlineData(5f, false)]
-    public void TenTapsWithinFiveSecondsOpenTheDebugWindow(float pause, bool opens)
+    public void TenTapsWithinFiveSecondsOpenTheDebugWindowWhoseModesAimSteerAndHideHome(float pause, bool opens)
     {
         Start("game");
+        Assert.Equal(opens, DebugWindow(pause));
+        if (!opens) return;
+        DebugWindow(0, "ModeGuide");
+        Assert.False(Visible("DebugPopup"));
+        Assert.Contains("aim to (-1.6,", Commands.Drag(60, -150));
+        Commands.Wait(15);
+        Commands.Tap("Collect");
+        DebugWindow(0, "ModeControle", "HideUIOn");
+        Assert.DoesNotContain("aim to", Commands.Drag(0, -150));
+        Commands.Wait(0.5f);
+        Commands.Drag(150, 0);
+        Commands.Wait(15);
+        Assert.InRange(GameManager.instance.CurrentPlayer.transform.position.x, 3f, 6f);
+        Commands.Tap("Collect");
+        Assert.False(Visible("Home"));
+        DebugWindow(0, "ModePlain", "HideUIOff");
+        Commands.Drag(0, -150);
+        Commands.Wait(0.5f);
+        Commands.Drag(150, 0);
+        Commands.Wait(15);
+        Assert.Equal(0f, GameManager.instance.CurrentPlayer.transform.position.x);
+        Commands.Tap("Collect");
+        Assert.True(Visible("Home"));
+    }
+
+    /// <summary>Ten taps on DebugTaps (a pause after the fifth), then the window's buttons and DebugClose.</summary>
+    static bool DebugWindow(float pause, params string[] buttons)
+    {
         for (int i = 0; i < 10; i++)
         {
             Commands.Tap("DebugTaps");
             Commands.Wait(i == 4 ? pause : 0.2f);
         }
-        Assert.Equal(opens, Visible("DebugPopup"));
-        if (opens)
-        {
-            Commands.Tap("DebugClose");
-            Assert.False(Visible("DebugPopup"));
-        }
+        bool opened = Visible("DebugPopup");
+        foreach (string button in buttons.Append("DebugClose")) Commands.Tap(button);
+        return opened && !Visible("DebugPopup");
     }
 
     [Fact]

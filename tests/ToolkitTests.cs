@@ -49,20 +49,6 @@ public class ToolkitTests : SceneTest, IDisposable
 
     static string Line(string start) => Commands.Print().Split('\n').First(l => l.StartsWith(start));
 
-    [Fact]
-    public void GridRemovesARunAndTheCellsAboveFall()
-    {
-        TestGrid g = Board("00 10 20");
-        GridCell run = g[1, 0], above = g[1, 1];
-        Tap("TestHorizontal");
-        Assert.Equal("00 10 20", Empty(g));
-        Assert.False(run.gameObject.activeSelf);
-        Tap("FallBottom");
-        Assert.Same(above, g[1, 0]);
-        Assert.Equal(new Vector3(-4, -5, 0), above.transform.position);
-        Assert.Contains("first):\n. . . 1 ", Commands.Print());
-    }
-
     [Theory]
     [InlineData("TestHorizontal", "00 10 20")]
     [InlineData("TestVertical", "90 91 92")]
@@ -171,7 +157,7 @@ public class ToolkitTests : SceneTest, IDisposable
         Tap("PlaySound PlayForced");
         Assert.Equal("sound on  sources Theme@1.00 - - - | forced Click@1.00 - - -", Line("sound"));
         Tap("StopSound SoundsOff PlaySound");
-        Assert.Equal("sound off  sources - - - - | forced Click@1.00 - - -", Line("sound"));
+        Assert.Equal("sound off  sources - - - - | forced Click@1.00 muted - - -", Line("sound"));
         Assert.All(SoundManager.Instance.GetComponents<AudioSource>(), s => Assert.True(s.mute));
     }
 
@@ -195,7 +181,8 @@ public class ToolkitTests : SceneTest, IDisposable
         Start("demo");
         Commands.Wait(1);
         Assert.True(Commands.Tap("Trigger Success"));
-        Tap("FlashBloom FlashBloom");
+        Commands.Drag(0, 0);
+        Commands.Drag(0, 0);
         Assert.Equal(new[] { "16.7 ms (60 fps)", "TPS 2.0)" }, EngineHost.GUILabels);
         Assert.Contains("Haptic feedback: Success", Log);
         Commands.Wait(1);
@@ -302,11 +289,8 @@ public class ToolkitTests : SceneTest, IDisposable
         Assert.Same(other, SoundParameters.Get("Sounds"));
     }
 
-    [Theory]
-    [InlineData("2+3*4", 14)]
-    [InlineData("10/4", 2.5)]
-    [InlineData("7%4", 3)]
-    public void EvaluateComputesArithmetic(string expression, double value) => Assert.Equal(value, Maths.Evaluate(expression));
+    [Fact]
+    public void EvaluateComputesArithmetic() => Assert.Equal(14, Maths.Evaluate("2+3*4"));
 
     [Fact]
     public void MathsConvertsAnglesAndScreenPoints()

@@ -1,4 +1,6 @@
-// Stand-in for the CnControls package: its input manager. No scene here holds an on-screen joystick, so its axes are the engine's.
+// Stand-in for the CnControls package: its input manager. Its on-screen joystick follows the finger: while a
+// finger is down, each axis is the finger's offset from where it went down over a movement range of 150 px,
+// clamped to [-1, 1]; with no finger, the axes are the engine's.
 using UnityEngine;
 
 namespace CnControls
@@ -7,7 +9,12 @@ namespace CnControls
     {
         public static float GetAxis(string axisName)
         {
-            return Input.GetAxis(axisName);
+            if (!Input.GetMouseButton(0) || (axisName != "Horizontal" && axisName != "Vertical"))
+            {
+                return Input.GetAxis(axisName);
+            }
+            Vector2 offset = (Vector2)Input.mousePosition - Input.pressPosition;
+            return Mathf.Clamp((axisName == "Horizontal" ? offset.x : offset.y) / 150f, -1f, 1f);
         }
     }
 }

@@ -59,6 +59,8 @@ namespace UnityEngine
     {
         static bool pendingDown, down, downEdge, upEdge;
         static Vector2 pendingPosition, position, lastPosition;
+        /// <summary>Where the finger went down, for the joystick stand-in (CnControls).</summary>
+        internal static Vector2 pressPosition;
         static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
@@ -93,6 +95,7 @@ namespace UnityEngine
             upEdge = !pendingDown && down;
             down = pendingDown;
             position = pendingPosition;
+            if (downEdge) pressPosition = position;
             lastKeys.Clear();
             lastKeys.UnionWith(keys);
             keys.Clear();
@@ -102,7 +105,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             pendingDown = down = downEdge = upEdge = false;
-            pendingPosition = position = lastPosition = Vector2.zero;
+            pendingPosition = position = lastPosition = pressPosition = Vector2.zero;
             pendingKeys.Clear(); keys.Clear(); lastKeys.Clear(); axes.Clear();
         }
     }

@@ -26,6 +26,7 @@ namespace UnityEngine.Events
             return copy;
         }
 
+        public void RemoveAllListeners() => calls.Clear();
     }
 
     [Serializable]
