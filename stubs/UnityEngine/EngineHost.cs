@@ -61,8 +61,6 @@ namespace UnityEngine
 
         /// <summary>Seen from the next frame: the finger (and mouse button 0) down at that point, or lifted (null).</summary>
         public static void SetPointer(Vector2? screenPosition) => Input.SetPointer(screenPosition);
-        public static void SetKey(KeyCode key, bool held) => Input.SetKey(key, held);
-        public static void SetAxis(string axisName, float value) => Input.SetAxis(axisName, value);
 
         /// <summary>In the next frame, after the physics steps and before Update: the button's onClick, if it is active, enabled and interactable.</summary>
         public static void Click(UI.Button button) => clicks.Add(button);

@@ -34,15 +34,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, true);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Engine.Clone(original, null, true);
-            Transform t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
 
         /// <summary>At the end of the frame, or after t seconds.</summary>
         public static void Destroy(Object obj, float t = 0f) { if (obj) Engine.QueueDestroy(obj, t); }
@@ -63,7 +54,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -92,14 +82,6 @@ namespace UnityEngine
         public Component AddComponent(Type type) => Engine.AddComponent(this, type, true);
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in _components)
-            {
-                if (c.Alive && type.IsInstanceOfType(c)) return c;
-            }
-            return null;
-        }
         public T GetComponent<T>() { foreach (Component c in _components) if (c is T t && c.Alive) return t; return default; }
         public T[] GetComponents<T>() { var l = new List<T>(); foreach (Component c in _components) if (c is T t && c.Alive) l.Add(t); return l.ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -136,11 +118,9 @@ namespace UnityEngine
         [NonSerialized] internal GameObject _gameObject;
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject._transform;
-        public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
         internal override string GetName() => _gameObject?.name;
         internal override void SetName(string value) { _gameObject.name = value; }
         public bool CompareTag(string t) => _gameObject.tag == t;
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
@@ -156,7 +136,6 @@ namespace UnityEngine
             get => _enabled;
             set { if (_enabled == value) return; _enabled = value; Engine.RefreshComponent(this); }
         }
-        public bool isActiveAndEnabled => _enabled && _gameObject.activeInHierarchy;
         internal bool enabledRaw { set => _enabled = value; }
     }
 
@@ -206,13 +185,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     public abstract class PropertyAttribute : Attribute { }
     public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         public RequireComponent(Type a) { }
         public RequireComponent(Type a, Type b) { }
-        public RequireComponent(Type a, Type b, Type c) { }
     }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class)]

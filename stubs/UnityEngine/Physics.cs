@@ -59,32 +59,23 @@ namespace UnityEngine
     {
         public Vector2 offset;
         public float radius = 0.5f;
-        public bool isTrigger;
     }
 
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -145,8 +136,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Notify(hit.a, "OnCollisionEnter", new Collision { collider = hit.b, contacts = new[] { new ContactPoint { point = hit.pb, thisCollider = hit.a, otherCollider = hit.b } } });
-                    Notify(hit.b, "OnCollisionEnter", new Collision { collider = hit.a, contacts = new[] { new ContactPoint { point = hit.pa, thisCollider = hit.b, otherCollider = hit.a } } });
+                    Notify(hit.a, "OnCollisionEnter", new Collision { collider = hit.b, contacts = new[] { new ContactPoint { point = hit.pb } } });
+                    Notify(hit.b, "OnCollisionEnter", new Collision { collider = hit.a, contacts = new[] { new ContactPoint { point = hit.pa } } });
                 }
             }
         }

@@ -9,11 +9,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Rect rect = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture;
@@ -90,9 +89,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
     }
 
     public class Mesh : Object { }
@@ -100,14 +97,12 @@ namespace UnityEngine
     public class Material : Object
     {
         public Texture mainTexture;
-        public Color color = Color.white;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial { get => material; set => material = value; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -132,27 +127,21 @@ namespace UnityEngine
         {
             internal ParticleSystem system;
             public float duration { get => system.duration; set => system.duration = value; }
-            public bool loop { get => system.loop; set => system.loop = value; }
         }
 
         public float duration = 1f;
-        public bool loop;
-        [NonSerialized] float playedAt = -1f;
 
         public MainModule main => new MainModule { system = this };
-        public bool isPlaying => playedAt >= 0f && (loop || Time.time - playedAt < duration);
-        public void Play() => playedAt = Time.time;
-        public void Stop() => playedAt = -1f;
+        public void Play() { }
     }
 
     public class AudioClip : Object
     {
         public int samples { get; private set; }
         public int frequency { get; private set; }
-        public int channels { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
     }
 
     /// <summary>Plays from Play until Stop or, unless looping, until its clip's length has passed.</summary>
@@ -171,7 +160,7 @@ namespace UnityEngine
         public void Stop() => startedAt = -1f;
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperCenter }
 
     public class GUIStyleState
     {
@@ -192,7 +181,6 @@ namespace UnityEngine
         internal static List<string> Drawing = new List<string>(), Pressing = new List<string>();
         internal static string Clicked;
 
-        public static void Label(Rect position, string text) => Drawing.Add(text);
         public static void Label(Rect position, string text, GUIStyle style) => Drawing.Add(text);
         public static bool Button(Rect position, string text) => Button(position, text, null);
         public static bool Button(Rect position, string text, GUIStyle style)

@@ -11,13 +11,11 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float _time, _delta, _unscaledTime, _unscaledDelta, _fixedTime, _sinceLevel;
+        internal static float _time, _delta, _unscaledTime, _fixedTime, _sinceLevel;
         internal static bool InFixedStep;
         public static float time => InFixedStep ? _fixedTime : _time;
         public static float deltaTime => InFixedStep ? fixedDeltaTime : _delta;
         public static float unscaledTime => _unscaledTime;
-        public static float unscaledDeltaTime => _unscaledDelta;
-        public static float fixedTime => _fixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float timeSinceLevelLoad => _sinceLevel;
@@ -25,7 +23,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            _time = _delta = _unscaledTime = _unscaledDelta = _fixedTime = _sinceLevel = 0f;
+            _time = _delta = _unscaledTime = _fixedTime = _sinceLevel = 0f;
             InFixedStep = false;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
@@ -35,7 +33,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            _unscaledDelta = dt;
             _unscaledTime += dt;
             _delta = dt * timeScale;
             _time += _delta;
@@ -47,13 +44,11 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
-    public enum KeyCode { None, Space, Escape, Return, LeftArrow, RightArrow, UpArrow, DownArrow, A, D, S, W }
+    public enum KeyCode { LeftArrow, RightArrow, UpArrow, DownArrow }
 
     public static class Input
     {
@@ -61,8 +56,6 @@ namespace UnityEngine
         static Vector2 pendingPosition, position, lastPosition;
         /// <summary>Where the finger went down, for the joystick stand-in (CnControls).</summary>
         internal static Vector2 pressPosition;
-        static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition => position;
         public static bool GetMouseButton(int button) => button == 0 && down;
@@ -73,20 +66,19 @@ namespace UnityEngine
         {
             if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
             TouchPhase phase = downEdge ? TouchPhase.Began : upEdge ? TouchPhase.Ended : position != lastPosition ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { position = position, deltaPosition = position - lastPosition, phase = phase };
+            return new Touch { position = position, phase = phase };
         }
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && lastKeys.Contains(key);
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
+        // The host plays a phone: no keyboard or game pad, so keys stay up and axes at rest.
+        public static bool GetKey(KeyCode key) => false;
+        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetKeyUp(KeyCode key) => false;
+        public static float GetAxis(string axisName) => 0f;
 
         internal static void SetPointer(Vector2? screenPosition)
         {
             pendingDown = screenPosition.HasValue;
             if (screenPosition.HasValue) pendingPosition = screenPosition.Value;
         }
-        internal static void SetKey(KeyCode key, bool held) { if (held) pendingKeys.Add(key); else pendingKeys.Remove(key); }
-        internal static void SetAxis(string name, float value) => axes[name] = value;
 
         internal static void BeginFrame()
         {
@@ -96,17 +88,12 @@ namespace UnityEngine
             down = pendingDown;
             position = pendingPosition;
             if (downEdge) pressPosition = position;
-            lastKeys.Clear();
-            lastKeys.UnionWith(keys);
-            keys.Clear();
-            keys.UnionWith(pendingKeys);
         }
 
         internal static void Reset()
         {
             pendingDown = down = downEdge = upEdge = false;
             pendingPosition = position = lastPosition = pressPosition = Vector2.zero;
-            pendingKeys.Clear(); keys.Clear(); lastKeys.Clear(); axes.Clear();
         }
     }
 
@@ -117,7 +104,7 @@ namespace UnityEngine
         public static int height { get; set; } = 1920;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { WindowsPlayer, IPhonePlayer, Android }
 
     public static class Application
     {
@@ -125,7 +112,6 @@ namespace UnityEngine
         /// <summary>Settable by the host.</summary>
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static int targetFrameRate { get; set; } = -1;
-        public static void Quit() => EngineHost.Quit();
     }
 
     public static class PlayerPrefs
@@ -134,14 +120,11 @@ namespace UnityEngine
         static string path;
 
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value ?? string.Empty;
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) => values.Remove(key);
-        public static void DeleteAll() => values.Clear();
 
         /// <summary>Writes one "key TAB type TAB value" line a key when the prefs are kept in a file.</summary>
         public static void Save()
@@ -175,7 +158,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => EngineHost.Log?.Invoke(Convert.ToString(message, CultureInfo.InvariantCulture));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogError(object message) => Log("Error: " + message);
         public static void LogException(Exception e) => Log("Exception: " + e);
     }
@@ -189,7 +171,6 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
         public static T Load<T>(string path) where T : Object => Assets.TryGetValue(path, out Object o) ? o as T : null;
-        public static Object Load(string path) => Load<Object>(path);
     }
 
     public static class Social
@@ -198,7 +179,6 @@ namespace UnityEngine
         {
             public bool authenticated { get; set; }
             public string userName => "Player";
-            public string id => "local";
             public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
         }
 
@@ -228,8 +208,6 @@ namespace UnityEngine
         public interface ILocalUser
         {
             bool authenticated { get; }
-            string userName { get; }
-            string id { get; }
             void Authenticate(Action<bool> callback);
         }
     }
@@ -252,7 +230,7 @@ namespace UnityEngine
 
     namespace Purchasing
     {
-        public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-        public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+        public enum InitializationFailureReason { }
+        public enum PurchaseFailureReason { ProductUnavailable }
     }
 }

@@ -4,7 +4,6 @@ namespace TMPro
     public abstract class TMP_Text : UnityEngine.UI.MaskableGraphic
     {
         public string text = string.Empty;
-        public float fontSize = 36f;
     }
 
     public class TextMeshPro : TMP_Text { }

@@ -53,11 +53,7 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject { get; set; }
-        public Vector2 screenPosition { get; set; }
-    }
+    public struct RaycastResult { }
 
     public class EventSystem : UIBehaviour
     {
@@ -65,13 +61,13 @@ namespace UnityEngine.EventSystems
         public static EventSystem current => Engine.Objects.Where(g => g.activeInHierarchy)
             .Select(g => g.GetComponent<EventSystem>()).FirstOrDefault(e => e != null && e.enabled);
 
-        /// <summary>The active, interactable buttons whose rect holds the point, last drawn first.</summary>
+        /// <summary>One result for each active, interactable button whose rect holds the point, last drawn first.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             foreach (UI.Button b in Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<UI.Button>()).Where(b => b != null).Reverse())
             {
                 if (b.enabled && b.interactable && b.transform is RectTransform rt && rt.HitTest(eventData.position))
-                    raycastResults.Add(new RaycastResult { gameObject = b.gameObject, screenPosition = eventData.position });
+                    raycastResults.Add(new RaycastResult());
             }
         }
     }
@@ -88,14 +84,13 @@ namespace UnityEngine.UI
     public struct UIVertex
     {
         public Vector3 position;
-        public Color color;
     }
 
     public class VertexHelper
     {
         internal readonly List<UIVertex> vertices = new List<UIVertex>();
         public int currentVertCount => vertices.Count;
-        public void AddVert(Vector3 position, Color color) => vertices.Add(new UIVertex { position = position, color = color });
+        public void AddVert(Vector3 position, Color color) => vertices.Add(new UIVertex { position = position });
         public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = vertices[i];
         public void SetUIVertex(UIVertex vertex, int i) => vertices[i] = vertex;
     }
@@ -127,7 +122,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = string.Empty;
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -152,12 +146,11 @@ namespace UnityEngine.UI
         public RenderMode renderMode;
         public Camera worldCamera;
         public float scaleFactor = 1f;
-        public float referencePixelsPerUnit = 100f;
     }
 
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+        public enum ScaleMode { ScaleWithScreenSize }
         public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
 
         [SerializeField] protected ScaleMode m_UiScaleMode = ScaleMode.ScaleWithScreenSize;
@@ -166,7 +159,6 @@ namespace UnityEngine.UI
         [SerializeField] protected float m_MatchWidthOrHeight;
         [SerializeField] protected float m_ReferencePixelsPerUnit = 100f;
 
-        public ScaleMode uiScaleMode { get => m_UiScaleMode; set => m_UiScaleMode = value; }
         public ScreenMatchMode screenMatchMode { get => m_ScreenMatchMode; set => m_ScreenMatchMode = value; }
         public Vector2 referenceResolution { get => m_ReferenceResolution; set => m_ReferenceResolution = value; }
         public float matchWidthOrHeight { get => m_MatchWidthOrHeight; set => m_MatchWidthOrHeight = value; }
@@ -182,6 +174,6 @@ namespace UnityEngine.UI
         }
 
         protected void SetScaleFactor(float scaleFactor) { Canvas c = GetComponent<Canvas>(); if (c != null) c.scaleFactor = scaleFactor; }
-        protected void SetReferencePixelsPerUnit(float ppu) { Canvas c = GetComponent<Canvas>(); if (c != null) c.referencePixelsPerUnit = ppu; }
+        protected void SetReferencePixelsPerUnit(float ppu) { }
     }
 }
