@@ -9,7 +9,7 @@ using UnityEngine;
           T temp;
           int maxValue = aList.Count;           
           for (int i = 0; i < maxValue ; i++)  {
-              int j = i + (int)(UnityEngine.Random.Range(0f,1f) * (maxValue - i)); 
+              int j = UnityEngine.Random.Range(i, maxValue); 
               temp = aList[j];
               aList[j] = aList[i];
               aList[i] = temp;

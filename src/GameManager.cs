@@ -72,7 +72,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                System.DateTime.TryParse("05/02/2018", out System.DateTime time);
+                System.DateTime.TryParse("05/02/2018", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out System.DateTime time);
                 PlayerPrefs.SetString("CreationDate", time.ToBinary().ToString());
 
             }
@@ -340,6 +340,8 @@ public class GameManager : MonoBehaviour
         {
             foreach (Player player in _swarm)
             {
+                // A clone that took over is already counted in _score.
+                if (player == CurrentPlayer) continue;
                 extraScore += Mathf.RoundToInt(player.transform.position.z / 10f);
             }
         }
@@ -706,7 +708,16 @@ public class GameManager : MonoBehaviour
     public void SetGoldenMode(bool golden)
     {
         if (golden)
+        {
+            // A full counter of golden runs, one per arrow it shows.
+            _goldenCount = UIManager.instance.GoldenCounter.Arrows.Length;
+            PlayerPrefs.SetInt("GoldenCount", _goldenCount);
+            PlayerPrefs.SetInt("Golden", 1);
+            UIManager.instance.ShowGoldenCounter(_goldenCount);
+            Bow.material.mainTexture = BowGolden;
+            _golden = golden;
             return;
+        }
 
         _goldenCount = 0;
         InventoryManager.instance.UseSkin("ARROW");

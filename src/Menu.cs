@@ -40,6 +40,7 @@ public class Menu : MonoBehaviour
 
     private void DeployMenu()
     {
+        CancelInvoke("DelayedHide");
         SettingContent.SetActive(true);
         SettingIcon.transform.DORotate(new Vector3(0f, 0f, -90.0f), 0.25f);
 

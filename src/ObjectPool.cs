@@ -32,9 +32,9 @@ public class ObjectPool : MonoBehaviour
 
     public GameObject GetNext()
     {
-        for (int i = 1; i < m_poolSize; ++i)
+        for (int i = 1; i <= m_poolSize; ++i)
         {
-            m_index = (m_index + i) % m_poolSize;
+            m_index = (m_index + 1) % m_poolSize;
             GameObject obj = m_pool[m_index];
             if (!obj.activeSelf)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -73,6 +74,8 @@ public class PassiveGeneration : MonoBehaviour
 
     private void OnRewardedComplete(bool complete)
     {
+        // A skipped or failed video pays nothing and leaves the popup open.
+        if (!complete) return;
         // Pays double the pending offline and time-warp reward.
         GameManager.instance.AddGolds(Mathf.RoundToInt(_currentReward + _currentTimeWarp) * 2);
         _currentReward = 0;
@@ -139,14 +142,14 @@ public class PassiveGeneration : MonoBehaviour
         // while a reward popup is pending.
         if (rewardedInProgess) return;
         rewardedInProgess = true;
-        PlayerPrefs.SetString(PLAYER_PREFS_LAST_ACTION, DateTime.UtcNow.ToString());
+        PlayerPrefs.SetString(PLAYER_PREFS_LAST_ACTION, DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
     }
 
     private DateTime GetLastTime()
     {//Load last time or return the current moment is the key don't exist
-        // Written with ToString and read with Parse, both in the current culture. A missing key
+        // Written with ToString and read with Parse, both in the invariant culture. A missing key
         // yields now, so elapsed time is zero.
-        return DateTime.Parse(PlayerPrefs.GetString(PLAYER_PREFS_LAST_ACTION, DateTime.UtcNow.ToString()));
+        return DateTime.Parse(PlayerPrefs.GetString(PLAYER_PREFS_LAST_ACTION, DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
     }
 
 }

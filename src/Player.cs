@@ -92,7 +92,7 @@ public class Player : MonoBehaviour
         DateTime useSmooth;
         // Players created after the parsed cutoff get _useSmooth, which lowers the steering
         // multiplier from 1.75 to 1.
-        DateTime.TryParse("05/07/2018", out useSmooth);
+        DateTime.TryParse("05/07/2018", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out useSmooth);
         if (GameManager.instance.CreationDate.CompareTo(useSmooth) > 0)
         {
             _useSmooth = true;

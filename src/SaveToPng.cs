@@ -35,6 +35,7 @@ public class SaveToPng : MonoBehaviour
         Camera.main.Render();
         Camera.main.targetTexture = null;
         DumpRenderTexture(rt,@"./Assets/Sprites/SkinIcons/Generated/" + name + @".png");
+        DestroyImmediate(rt);
     }
 
     public static void DumpRenderTexture(RenderTexture rt, string pngOutPath)
@@ -48,5 +49,6 @@ public class SaveToPng : MonoBehaviour
 
         File.WriteAllBytes(pngOutPath, tex.EncodeToPNG());
         RenderTexture.active = oldRT;
+        DestroyImmediate(tex);
     }
 }

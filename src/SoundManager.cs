@@ -39,7 +39,7 @@ public class SoundManager : MonoBehaviour
     public int NbMaxAudioSources
     {
         get { return m_nbMaxAudioSources; }
-        // Changing the count adds a fresh set of AudioSource components.
+        // Changing the count replaces the AudioSource components with a fresh set.
         set
         {
             m_nbMaxAudioSources = value;
@@ -87,7 +87,10 @@ public class SoundManager : MonoBehaviour
 
     private void InitAudioSources ()
     {
+        foreach ( AudioSource source in m_sources ) Destroy ( source );
+        foreach ( AudioSource source in m_forceSources ) Destroy ( source );
         m_sources.Clear ();
+        m_forceSources.Clear ();
         for ( int i = 0; i < m_nbMaxAudioSources; i++ )
         {
             AudioSource source = gameObject.AddComponent<AudioSource> ();

@@ -20,7 +20,7 @@ public class TapPerSecDisplay : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < taps.Count; i++)
+        for (int i = taps.Count - 1; i >= 0; i--)
         {
             if (taps[i] <= (Time.timeSinceLevelLoad - 1))
             {

@@ -202,7 +202,7 @@ public class UIManager : UIManagerBase
     
 
     public void HidePassiveReward() {
-        StopCoroutine(CheckForRewarded());
+        StopAllCoroutines();
         PassiveGenerationPopup.SetActive(false);
     }
 

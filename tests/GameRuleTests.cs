@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -76,10 +77,13 @@ public class GameRuleTests : GameTest
         Assert.False(PlayerPrefs.HasKey(PassiveGeneration.PLAYER_PREFS_LAST_ACTION));
         Action<bool> away = b => { if (focus) EngineHost.Focus(!b); else EngineHost.Pause(b); };
         away(true);
-        Assert.InRange((DateTime.UtcNow - DateTime.Parse(PlayerPrefs.GetString(PassiveGeneration.PLAYER_PREFS_LAST_ACTION))).TotalSeconds, 0, 2);
-        string earlier = DateTime.UtcNow.AddHours(-2).ToString();
+        Assert.InRange((DateTime.UtcNow - DateTime.Parse(PlayerPrefs.GetString(PassiveGeneration.PLAYER_PREFS_LAST_ACTION), CultureInfo.InvariantCulture)).TotalSeconds, 0, 2);
+        string earlier = DateTime.UtcNow.AddHours(-2).ToString(CultureInfo.InvariantCulture);
         PlayerPrefs.SetString(PassiveGeneration.PLAYER_PREFS_LAST_ACTION, earlier);
-        away(false);
+        // Meanwhile the device was set to Thai: day first, Buddhist years.
+        CultureInfo device = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        try { away(false); } finally { CultureInfo.CurrentCulture = device; }
         Assert.Equal("24", Text("OfflineAmount"));
         away(true);
         Assert.Equal(earlier, PlayerPrefs.GetString(PassiveGeneration.PLAYER_PREFS_LAST_ACTION));

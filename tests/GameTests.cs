@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Lean.Localization;
 using UnityEngine;
@@ -28,7 +29,7 @@ public abstract class GameTest : SceneTest
         });
 
     protected static Action LastAction(double secondsAgo) =>
-        () => PlayerPrefs.SetString(PassiveGeneration.PLAYER_PREFS_LAST_ACTION, DateTime.UtcNow.AddSeconds(-secondsAgo).ToString());
+        () => PlayerPrefs.SetString(PassiveGeneration.PLAYER_PREFS_LAST_ACTION, DateTime.UtcNow.AddSeconds(-secondsAgo).ToString(CultureInfo.InvariantCulture));
 
     protected static int Int(string text) => int.Parse(Text(text));
 
@@ -262,6 +263,18 @@ public class GameTests : GameTest
         Assert.False(Visible("UnlockPopup"));
     }
 
+    [Fact]
+    public void GoldenVideoGivesAFullCounterOfGoldenRuns()
+    {
+        Start("game");
+        UIManager.instance.RewardedGoldenButton.SetActive(true);
+        Assert.True(Commands.Tap("GoldenVideo"));
+        Assert.False(Visible("GoldenVideo"));
+        Assert.Equal((1, 5, "X5", "BowGolden"), (Pref("Golden"), Pref("GoldenCount"), Text("GoldenCount"), GameManager.instance.Bow.material.mainTexture.name));
+        Shoot();
+        Assert.Equal(Int("Score") * 2, Int("GoldWon"));
+    }
+
     [Theory]
     [InlineData(3)]
     [InlineData(1)]
@@ -308,7 +321,7 @@ public class GameTests : GameTest
         Player clone = GameManager.instance.CurrentPlayer;
         Assert.NotEqual(first, clone);
         Assert.True(first._planted && clone._planted && !clone.IsClone);
-        Assert.Equal(Int("Score") * 2, Int("GoldWon"));
+        Assert.Equal(Int("Score"), Int("GoldWon"));
     }
 
     [Fact]

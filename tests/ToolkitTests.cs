@@ -362,6 +362,8 @@ public class ToolkitTests : SceneTest, IDisposable
     public void ShuffleReordersTheSameItems()
     {
         List<int> list = Enumerable.Range(0, 20).ToList();
+        // With this seed the engine's inclusive float range draws its top, 1, for the 16th place.
+        UnityEngine.Random.InitState(801560);
         Assert.Same(list, list.Fisher_Yates_CardDeck_Shuffle());
         Assert.NotEqual(Enumerable.Range(0, 20), list);
         Assert.Equal(Enumerable.Range(0, 20), list.OrderBy(i => i));
@@ -378,15 +380,23 @@ public class ToolkitTests : SceneTest, IDisposable
         ObjectPool pool = holder.AddComponent<ObjectPool>();
         pool.m_prefab = prefab;
         pool.m_pool = new GameObject[0];
-        pool.reallocationSize = 2;
+        pool.reallocationSize = 5;
         holder.SetActive(true);
         GameObject[] first = pool.m_pool;
-        GameObject[] taken = { pool.GetNext(), pool.GetNext(), pool.GetNext() };
-        Assert.Equal(first, taken.Take(2));
-        Assert.Equal(4, pool.m_poolSize);
+        GameObject[] taken = Enumerable.Range(0, 6).Select(_ => pool.GetNext()).ToArray();
+        Assert.Equal(first, taken.Take(5));
+        Assert.Equal(10, pool.m_poolSize);
         Assert.All(taken, o => Assert.True(o.activeSelf));
         pool.ResetAll();
-        Assert.Equal(pool.m_pool, Enumerable.Range(0, 4).Select(_ => pool.GetNext()).OrderBy(o => Array.IndexOf(pool.m_pool, o)));
+        Assert.Equal(pool.m_pool, Enumerable.Range(0, 10).Select(_ => pool.GetNext()).OrderBy(o => Array.IndexOf(pool.m_pool, o)));
+        // Each one given back, from the last, is found; so is the one just handed out, given back at once.
+        foreach (GameObject returned in pool.m_pool.Reverse())
+            for (int twice = 0; twice < 2; twice++)
+            {
+                returned.SetActive(false);
+                Assert.Same(returned, pool.GetNext());
+            }
+        Assert.Equal(10, pool.m_poolSize);
         Assert.All(pool.m_pool, o => Assert.Same(holder.transform, o.transform.parent));
     }
 }

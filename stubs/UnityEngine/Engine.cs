@@ -372,6 +372,8 @@ namespace UnityEngine
 
         internal static void QueueInvoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Time.time + delay));
 
+        internal static void CancelInvokes(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && i.method == method);
+
         internal static void RunInvokes()
         {
             foreach (var entry in invokes.OrderBy(i => i.due).ToArray())

@@ -147,6 +147,7 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.Root == routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
         public void Invoke(string methodName, float time) => Engine.QueueInvoke(this, methodName, time);
+        public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
     }
 
     public class ScriptableObject : Object
