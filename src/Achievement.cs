@@ -87,8 +87,7 @@ public class Achievement : MonoBehaviour
     public virtual string GetDescription()
     {
         // With format "# ###", an objective of 1500 shows as "1 500".
-        string txt = description.Replace("{X}", objective.ToString("# ###"));
-        return txt;
+        return description.Replace("{X}", objective.ToString("# ###"));
     }
 
     public virtual bool IsValid()

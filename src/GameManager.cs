@@ -78,8 +78,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("CreationDate", string.Empty));
-        CreationDate = DateTime.FromBinary(temp);
+        CreationDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("CreationDate", string.Empty)));
     }
 
     void Start()
@@ -558,7 +557,7 @@ public class GameManager : MonoBehaviour
 
             Vector3 mvtV = new Vector3(CurrentPlayer.transform.forward.x, 0, CurrentPlayer.transform.forward.z);
 
-            cameraPos += mvtV * 1f;
+            cameraPos += mvtV;
 
             float yDeltaPos = (Mathf.Lerp(5f, 0f, distanceModifier) + reachingTargetValue * CurrentPlayer.Parabole.Evaluate(ratio));
             cameraPos = new Vector3(cameraPos.x, yDeltaPos, cameraPos.z);

@@ -125,10 +125,9 @@ public class PassiveGeneration : MonoBehaviour
 
     public float GetIncomePerSecond()
     {
-        float cost = UpgradeManager.instance.GetUpgradeCost(UpgradeManager.instance.LevelIdle) * 1.0f;
+        float cost = UpgradeManager.instance.GetUpgradeCost(UpgradeManager.instance.LevelIdle);
         // The upgrade cost is treated as income per hour, so a cost of 3600 gives 1 per second.
-        float income = cost / 1.0f /60.0f/60.0f;
-        return income;
+        return cost / 60.0f / 60.0f;
     }
 
     public TimeSpan GetElapsedTime()

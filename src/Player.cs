@@ -158,8 +158,7 @@ public class Player : MonoBehaviour
                 _rigidBody.rotation = Quaternion.Lerp(_rigidBody.rotation, Quaternion.Euler(new Vector3(_rigidBody.rotation.eulerAngles.x, cYRot, _rigidBody.rotation.eulerAngles.z)), multiplier * Time.deltaTime);
             }
 
-            Vector3 cMovementVector = new Vector3(transform.forward.x, 0.0f, transform.forward.z);
-            cMovementVector = transform.forward;
+            Vector3 cMovementVector = transform.forward;
             _rigidBody.position = _rigidBody.position + (cMovementVector * _currentSpeed * Time.deltaTime);
 
             // The arrow spins at least 500 degrees per second, scaled by current speed relative to

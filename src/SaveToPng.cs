@@ -22,7 +22,6 @@ public class SaveToPng : MonoBehaviour
             if (_currentPrefab != null){
                 DestroyImmediate(_currentPrefab);
             }
-            GameObject prefab = skin.skinGo;
             _currentPrefab = Instantiate(skin.skinGo, SkinContainer);
             TakePicture(skin.id);
             GL.Clear(true, true, new Color(0,0,0,0));

@@ -39,8 +39,7 @@ public class SocialPlatformManager : MonoBehaviour
 
     public void RegisterScore(int score) {
         if (Social.localUser.authenticated) {
-            long value = score;
-            Social.ReportScore(value, "com.pridato.flyingarrow.leaderboard", ScoreReported);
+            Social.ReportScore(score, "com.pridato.flyingarrow.leaderboard", ScoreReported);
         }
     }
 

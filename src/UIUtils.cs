@@ -28,18 +28,17 @@ public static class UIUtils
         // current viewport height should be scaled by this amount
         float scaleheight = windowaspect / targetRatio;
 
-        Camera[] camera = cameras;
         // if scaled height is less than current height, add letterbox
         if (scaleheight < 1.0f)
         {
-            Rect rect = camera[0].rect;
+            Rect rect = cameras[0].rect;
 
             rect.width = 1.0f;
             rect.height = scaleheight;
             rect.x = 0;
             rect.y = (1.0f - scaleheight) / 2.0f;
 
-            foreach (Camera c in camera)
+            foreach (Camera c in cameras)
             {
                 c.rect = rect;
             }
@@ -48,14 +47,14 @@ public static class UIUtils
         {
             float scalewidth = 1.0f / scaleheight;
 
-            Rect rect = camera[0].rect;
+            Rect rect = cameras[0].rect;
 
             rect.width = scalewidth;
             rect.height = 1.0f;
             rect.x = (1.0f - scalewidth) / 2.0f;
             rect.y = 0;
 
-            foreach (Camera c in camera)
+            foreach (Camera c in cameras)
             {
                 c.rect = rect;
             }
