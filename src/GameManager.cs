@@ -551,7 +551,6 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < 100; i++)
         {
             float ratio = cameraPos.z / maxDistance;
-            Vector3 handleDirChange = new Vector3(CnControls.CnInputManager.GetAxis("Horizontal"), CnControls.CnInputManager.GetAxis("Vertical"), 0f);
 
             float distanceModifier = distanceRatio.Evaluate(ratio);
 

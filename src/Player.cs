@@ -120,7 +120,6 @@ public class Player : MonoBehaviour
 
 
             // LERP - START
-            float currentDistanceRatio = distanceRatio.Evaluate(currentRatio);
             if (currentRatio < 0.3f)
             {
                 // In the first 30 % the speed ramps from _speed toward 250, capped at 500.

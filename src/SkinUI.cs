@@ -14,7 +14,7 @@ public class SkinUI : MonoBehaviour
         // With 3 unlocked out of 12, this shows "3 / 12" and fills 0.25. An empty skin list makes
         // the fill NaN.
         skinProgressText.text = InventoryManager.instance.GetPlayerSkinList().Count.ToString() + " / " + InventoryManager.instance.GetSkinList().Count.ToString();
-        skinProgressBar.fillAmount = (float)InventoryManager.instance.GetPlayerSkinList().Count / (float)InventoryManager.instance.GetSkinList().Count;
+        skinProgressBar.fillAmount = (float)InventoryManager.instance.GetPlayerSkinList().Count / InventoryManager.instance.GetSkinList().Count;
     }
 
     // Update is called once per frame
@@ -30,6 +30,6 @@ public class SkinUI : MonoBehaviour
     private void OnEnable()
     {
         skinProgressText.text = InventoryManager.instance.GetPlayerSkinList().Count.ToString() + " / " + InventoryManager.instance.GetSkinList().Count.ToString();
-        skinProgressBar.fillAmount = (float)InventoryManager.instance.GetPlayerSkinList().Count / (float)InventoryManager.instance.GetSkinList().Count;
+        skinProgressBar.fillAmount = (float)InventoryManager.instance.GetPlayerSkinList().Count / InventoryManager.instance.GetSkinList().Count;
     }
 }

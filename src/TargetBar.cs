@@ -36,7 +36,7 @@ public class TargetBar : MonoBehaviour
         ScoreCounter.anchorMax = new Vector2(ratioScoreGoal, ScoreCounter.anchorMax.y);
 
         int bestScore = Mathf.Max(currentScore,GameManager.instance.GetBestScore()) ;
-        float ratioScoreBest = Mathf.Min(1f, bestScore / ((float)scoreGoal / 10f));
+        float ratioScoreBest = Mathf.Min(1f, bestScore / (scoreGoal / 10f));
 
         BestCounter.anchorMax = new Vector2(ratioScoreBest, BestCounter.anchorMax.y);
         BestCounter.anchorMin = new Vector2(ratioScoreBest, BestCounter.anchorMin.y);

@@ -18,7 +18,7 @@ public static class UIUtils
         float targetRatio = width / height;
 
         // determine the game window's current aspect ratio
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
 
         if (windowaspect >= targetRatio)
         {
