@@ -543,24 +543,24 @@ public class GameManager : MonoBehaviour
 
         List<Vector3> Positions = new List<Vector3>();
 
-        Vector3 cameraPos = new Vector3(CurrentPlayer.transform.position.x, CurrentPlayer.transform.position.y, CurrentPlayer.transform.position.z + 2f);
-        Positions.Add(cameraPos);
+        Vector3 aimPoint = new Vector3(CurrentPlayer.transform.position.x, CurrentPlayer.transform.position.y, CurrentPlayer.transform.position.z + 2f);
+        Positions.Add(aimPoint);
 
         float reachingTargetValue = Mathf.Min(10f, (maxDistance/ 500f) * 10f);
 
         for (int i = 0; i < 100; i++)
         {
-            float ratio = cameraPos.z / maxDistance;
+            float ratio = aimPoint.z / maxDistance;
 
             float distanceModifier = distanceRatio.Evaluate(ratio);
 
             Vector3 mvtV = new Vector3(CurrentPlayer.transform.forward.x, 0, CurrentPlayer.transform.forward.z);
 
-            cameraPos += mvtV;
+            aimPoint += mvtV;
 
             float yDeltaPos = (Mathf.Lerp(5f, 0f, distanceModifier) + reachingTargetValue * CurrentPlayer.Parabole.Evaluate(ratio));
-            cameraPos = new Vector3(cameraPos.x, yDeltaPos, cameraPos.z);
-            Positions.Add(cameraPos);
+            aimPoint = new Vector3(aimPoint.x, yDeltaPos, aimPoint.z);
+            Positions.Add(aimPoint);
         }
 
         Visee.positionCount = Positions.Count;
